@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour; only its presence on an object matters.
+/// </summary>
+public class MultiTimerController : MonoBehaviour
+{
+    #region MonoCallBack
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+    #endregion
+}
