@@ -28,10 +28,9 @@ public class GameManager : Singleton<GameManager>
     [SerializeField] private bool _isInPause;
 
     /// <summary>
-    /// Only this public field is read when refilling lives; the serialized _maxLife is not used by
-    /// the code shown.
+    /// The serialized _maxLife, read when refilling lives.
     /// </summary>
-    public int MaxLife;
+    public int MaxLife => _maxLife;
     
     public bool IsInPause { get => _isInPause; set => _isInPause = value; }
 
