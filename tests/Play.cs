@@ -20,6 +20,9 @@ static class Play
 
     public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 
+    /// <summary>The shown object of that name.</summary>
+    public static GameObject Named(string name) => EngineLoop.Hierarchy().Single(o => o.name == name && o.activeInHierarchy);
+
     /// <summary>The keys that the front row shows, as a player types them.</summary>
     public static string[] FrontKeys()
         => Find<PopperSpawnerController>() == null ? null : FrontRow().Poppers.Where(p => p.ControlImage.gameObject.activeSelf)
@@ -29,9 +32,8 @@ static class Play
         => EngineLoop.Hierarchy().Select(o => o.GetComponent<LineController>()).Where(l => l != null)
             .OrderByDescending(l => l.transform.position.y).First();
 
-    /// <summary>A letter key that the front row does not show.</summary>
-    public static string HiddenKey(params string[] among)
-        => (among.Length > 0 ? among : "azertyuiopqsdfghjklm".Select(c => c.ToString()).ToArray()).First(k => !FrontKeys().Contains(k));
+    /// <summary>The letter keys that the front row does not show.</summary>
+    public static string[] HiddenKeys() => "azertyuiopqsdfghjklm".Select(c => c.ToString()).Except(FrontKeys()).ToArray();
 
     public static AudioSource Sfx => AudioManager.Instance.SFXSource;
     public static AudioSource Music => AudioManager.Instance.MusicSource;

@@ -14,7 +14,7 @@ public class TimerTests
 
     static string Score => Play.Find<ScoreController>() == null ? null : Text("score");
 
-    static string Text(string name) => EngineLoop.Hierarchy().Single(o => o.name == name && o.activeInHierarchy).GetComponent<TextMeshProUGUI>().text;
+    static string Text(string name) => Play.Named(name).GetComponent<TextMeshProUGUI>().text;
 
     static TextMeshProUGUI[] Markers(string label)
         => EngineLoop.Hierarchy().Where(o => o.name == label && o.activeInHierarchy).Select(o => o.GetComponent<TextMeshProUGUI>()).ToArray();
@@ -33,7 +33,7 @@ public class TimerTests
     public void ShownKeyPopsItsPopperAndScores()
     {
         var popper = Play.FrontRow().Poppers.First();
-        var number = EngineLoop.Hierarchy().Single(o => o.name == "score").transform;
+        var number = Play.Named("score").transform;
         Play.Do(Play.FrontKeys()[0]);
         var effect = popper.transform.GetChild(1);
         Assert.Equal(("popped", true), (popper.GetComponent<Image>().sprite.name, effect.gameObject.activeSelf));
@@ -52,7 +52,7 @@ public class TimerTests
     [Fact]
     public void KeyNotShownCostsPointsNeverBelowZeroAndActsOncePerRow()
     {
-        var hidden = Play.HiddenKey();
+        var hidden = Play.HiddenKeys()[0];
         Play.Do(Play.FrontKeys()[0], Play.FrontKeys()[0], hidden, hidden);
         Assert.Equal("0", Score);
         Assert.Single(Markers("+100"));
