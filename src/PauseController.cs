@@ -107,6 +107,9 @@ public class PauseController : MonoBehaviour
 
     public void Menu()
     {
+        // Takes back the mapping saved on opening, for ResetEvent to drop, so that no later pause
+        // restores this game's keys.
+        InputManager.Instance.SetMapping();
         ResetEvent();
 
         GameManager.Instance.IsInPause = false;

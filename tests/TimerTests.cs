@@ -137,4 +137,16 @@ public class TimerTests
         Play.Do("esc", "wait 1.1");
         Assert.Equal(10, Play.FrontKeys().Length);
     }
+
+    [Fact]
+    public void LeavingThroughThePauseLeavesNoKeysOfThatGame()
+    {
+        Play.Start();
+        Play.Do("wait 0.2", "a", "a");
+        var old = Play.FrontKeys();
+        Play.Do("esc", "z", "a", "a", "esc", "esc");
+        foreach (var key in old.Except(Play.FrontKeys()))
+            Play.Do(key);
+        Assert.Equal("0", Score);
+    }
 }
