@@ -150,7 +150,7 @@ namespace UnityEngine
         internal static T Find<T>() where T : Object
             => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().FirstOrDefault();
 
-        internal static void Destroy(Object obj) => toDestroy.Add(obj as GameObject ?? ((Component)obj).gameObject);
+        internal static void Destroy(Object obj) => toDestroy.Add((GameObject)obj);
 
         static void DestroyNow(GameObject root)
         {
