@@ -73,7 +73,7 @@ public static class Player
     {
         var lines = new List<string> { "[" + EngineLoop.sceneName + "]" };
         var rows = new List<LineController>();
-        foreach (var root in EngineLoop.Hierarchy().Where(o => o.transform.parent == null))
+        foreach (var root in EngineLoop.Roots())
             Describe(root, lines, rows);
         foreach (var row in rows.OrderByDescending(r => r.transform.position.y))
             lines.Add("row y=" + Number(row.transform.position.y) + " scale " + Number(row.transform.localScale.x)

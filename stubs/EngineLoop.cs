@@ -26,15 +26,18 @@ namespace UnityEngine
         static readonly List<(MonoBehaviour owner, string method, float time)> invokes = new();
         static string sceneToLoad;
 
+        /// <summary>The live objects that have no parent.</summary>
+        public static IEnumerable<GameObject> Roots() => objects.Where(o => o.transform.parent == null);
+
         /// <summary>The live objects, roots first, each followed by its children.</summary>
-        public static IEnumerable<GameObject> Hierarchy() => objects.Where(o => o.transform.parent == null).SelectMany(Tree);
+        public static IEnumerable<GameObject> Hierarchy() => Roots().SelectMany(Tree);
 
         static IEnumerable<GameObject> Tree(GameObject o) => new[] { o }.Concat(o.transform.children.SelectMany(c => Tree(c.gameObject)));
 
         /// <summary>Destroys every object, kept ones too, and starts the clock again.</summary>
         public static void Reset()
         {
-            foreach (var o in objects.Where(o => o.transform.parent == null).ToList())
+            foreach (var o in Roots().ToList())
                 DestroyNow(o);
             routines.Clear();
             invokes.Clear();
@@ -53,7 +56,7 @@ namespace UnityEngine
         {
             if (!scenes.TryGetValue(name, out var build))
                 throw new ArgumentException("Scene '" + name + "' is not in the build");
-            foreach (var o in objects.Where(o => o.transform.parent == null && !o.keep).ToList())
+            foreach (var o in Roots().Where(o => !o.keep).ToList())
                 DestroyNow(o);
             sceneName = name;
             int first = objects.Count;
