@@ -278,7 +278,8 @@ public class PopperSpawnerController : MonoBehaviour
         }
 
         // Index i of _activeKeys is the key shown on popper i, so a popper popped in advance is
-        // skipped here and keeps only the penalty binding added by PopRandomPoppers.
+        // skipped here and keeps only the penalty binding added by PopRandomPoppers. In two-player
+        // mode AssignMultiPlayerPoppers has already bound every key, so no timer binding is added.
         for (int i = 0; i < _activeKeys.Count; i++)
         {
             var key = _activeKeys[i];
@@ -287,7 +288,7 @@ public class PopperSpawnerController : MonoBehaviour
             // _isPositiv is read inside the binding methods. It must be true before each call here
             // and false before the rest keys are bound.
             _isPositiv = true;
-            if (_modeTimer)
+            if (_modeTimer && !_modeMulti)
                 GetEventInPopperTimer(key);
             else if (_modeInfinite)
                 GetEventInPopperInfinite(key);
@@ -298,7 +299,7 @@ public class PopperSpawnerController : MonoBehaviour
         for (int i = 0; i < restKeys.Count; i++)
         {
             var key = restKeys[i];
-            if (_modeTimer)
+            if (_modeTimer && !_modeMulti)
                 GetEventInPopperTimer(key);
             else if (_modeInfinite)
                 GetEventInPopperInfinite(key);

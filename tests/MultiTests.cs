@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using TMPro;
 using Xunit;
 
@@ -54,6 +55,22 @@ public class MultiTests
         Assert.Equal(10, Play.FrontKeys().Length);
         Play.Do(Play.FrontKeys()[0]);
         Assert.Equal(("100", "500"), (Text("scoreJ1"), Text("scoreJ2")));
+    }
+
+    [Fact]
+    public void TheTimerFlagLeftOnAddsNoSinglePlayerBindings()
+    {
+        Play.Start();
+        var build = UnityEngine.EngineLoop.scenes["Multi"];
+        UnityEngine.EngineLoop.scenes["Multi"] = () =>
+        {
+            build();
+            typeof(PopperSpawnerController).GetField("_modeTimer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Play.Find<PopperSpawnerController>(), true);
+        };
+        Play.Do("wait 0.2", "a", "e");
+        GameManager.Instance.CurrentScore = 1000;
+        Play.Do(Play.FrontKeys()[0]);
+        Assert.Equal((100, 1000), (GameManager.Instance.CurrentScoreJ1, GameManager.Instance.CurrentScore));
     }
 
     [Fact]
