@@ -9,8 +9,8 @@ public class Scale : MonoBehaviour
   [SerializeField] private float _scaleMax = 1.2f; 
   [SerializeField] private float _scaleMin = 0.8f; 
   
-  private Vector2 _scaleStart;
-  private Vector2 _scaleEnd;
+  private Vector3 _scaleStart;
+  private Vector3 _scaleEnd;
   private bool _onUp = true;
   private float _timer = 0;
   private float _delay = 0;

@@ -110,5 +110,6 @@ public class MenuTests
         Play.Do("wait 0.5");
         Assert.True(title.anchoredPosition.y > 0);
         Assert.True(title.localScale.x > 1);
+        Assert.Equal(title.localScale.x, title.localScale.z);
     }
 }
