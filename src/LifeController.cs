@@ -66,9 +66,9 @@ public class LifeController : MonoBehaviour
             // it before this call.
             if (GameManager.Instance.Life == 0)
             {
-                // Delayed by the fade duration so the last heart has time to fade before the scene
-                // changes.
-                Invoke("LoadGameOverScene", _fadeDuration);
+                // Delayed by the shake and fade durations so the last heart has time to fade before
+                // the scene changes.
+                Invoke("LoadGameOverScene", _shakeDuration + _fadeDuration);
             }
         }
         else if (!_canWork)

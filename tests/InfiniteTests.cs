@@ -80,7 +80,7 @@ public class InfiniteTests
         Play.Do(hidden[1]);
         GameManager.Instance.CurrentScore = 700;
         Assert.StartsWith("[Infinite]", Play.Do(hidden[2], "wait 0.8"));
-        var screen = Play.Do("wait 0.3");
+        var screen = Play.Do("wait 0.8");
         Assert.StartsWith("[InfiniteLoose]", screen);
         Assert.Contains("score: \"700\"", screen);
         Assert.Equal("loose", Play.Sfx.played[^1].name);
