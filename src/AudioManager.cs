@@ -95,18 +95,12 @@ public class AudioManager : Singleton<AudioManager>
     /// </summary>
     public void PlaySoundRandomPitch(AudioClip clip, float min, float max)
     {
-        float AudioPitchTemp;
-        AudioPitchTemp = _sfxAudioSource.pitch;
-        
         _sfxAudioSource.pitch = Random.Range(min, max);
         _sfxAudioSource.PlayOneShot(clip);
     }
     
     public void PlaySoundRandomPitchRandomClip(AudioClip[] clips, float min, float max)
     {
-        float AudioPitchTemp;
-        AudioPitchTemp = _sfxAudioSource.pitch;
-        
         _sfxAudioSource.pitch = Random.Range(min, max);
         
         int index = Random.Range(0, clips.Length);
