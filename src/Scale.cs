@@ -46,9 +46,9 @@ public class Scale : MonoBehaviour
     else 
     {   
       if(_onUp)
-        _rect.localScale = Vector3.Lerp((Vector3)this._scaleEnd, (Vector3)this._scaleStart * _scaleMax, this._timer / this._delay);
+        _rect.localScale = Vector3.Lerp(_scaleEnd, _scaleStart * _scaleMax, _timer / _delay);
       else
-        _rect.localScale = Vector3.Lerp((Vector3)this._scaleEnd, (Vector3)this._scaleStart * _scaleMin, this._timer / this._delay);
+        _rect.localScale = Vector3.Lerp(_scaleEnd, _scaleStart * _scaleMin, _timer / _delay);
       _timer += Time.deltaTime;
     }
   }
